@@ -1,13 +1,13 @@
 namespace CRUDentity {
     using System;
-    using System.Data.Objects.DataClasses;
+    using System.Data.Entity.Core.Objects.DataClasses;
     using System.Runtime.Serialization;
     
     
     /// <summary>
     /// No Metadata Documentation available.
     /// </summary>
-    [global::System.Data.Objects.DataClasses.EdmEntityTypeAttribute(NamespaceName="EntitySampleModel", Name="Employee")]
+    [global::System.Data.Entity.Core.Objects.DataClasses.EdmEntityTypeAttribute(NamespaceName="EntitySampleModel", Name="Employee")]
     [DataContract(IsReference=true)]
     [Serializable()]
     public class Employee : EntityObject {
