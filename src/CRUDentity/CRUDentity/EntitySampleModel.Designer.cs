@@ -7,7 +7,7 @@ namespace CRUDentity {
     /// <summary>
     /// No Metadata Documentation available.
     /// </summary>
-    [global::System.Data.Entity.Core.Objects.DataClasses.EdmEntityTypeAttribute(NamespaceName="EntitySampleModel", Name="Employee")]
+    [EdmEntityTypeAttribute(NamespaceName="EntitySampleModel", Name="Employee")]
     [DataContract(IsReference=true)]
     [Serializable()]
     public class Employee : EntityObject {

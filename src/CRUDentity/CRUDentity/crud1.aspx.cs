@@ -52,7 +52,7 @@ namespace CRUDentity
 
         public void loadGrid()
         {
-            List<CRUDentity.selectData_Result> empResult = entities.selectData().ToList();
+            List<selectData_Result> empResult = entities.selectData().ToList();
             grdEmployess.DataSource = empResult;
             grdEmployess.DataBind();
         }
