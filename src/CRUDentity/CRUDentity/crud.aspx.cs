@@ -111,7 +111,7 @@ namespace CRUDentity
         {
             if (ddleditEmpID.SelectedItem.Text != "--Select--")
             {
-                int id = Convert.ToInt16(ddleditEmpID.SelectedValue.ToString());
+                int id = Convert.ToInt16(ddleditEmpID.SelectedValue);
                 var employee = entities.Employees.Where(e1 => e1.EmpID.Equals(id)).Select(m2 => new { Name = m2.Emp_Name, Address = m2.Emp_Address });
                 foreach (var emp in employee)
                 {

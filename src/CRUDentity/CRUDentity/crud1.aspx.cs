@@ -76,7 +76,7 @@ namespace CRUDentity
         {
             if (ddlEmpID.SelectedItem.Text != "--Select--")
             {
-                entities.deleteEmp(Convert.ToInt16(ddlEmpID.SelectedValue.ToString()));
+                entities.deleteEmp(Convert.ToInt16(ddlEmpID.SelectedValue));
                 loadGrid();
                 checkMax();
                 bindDDL();
@@ -90,7 +90,7 @@ namespace CRUDentity
             {
                 if (ddleditEmpID.SelectedItem.Text != "--Select--")
                 {
-                    entities.updateEmp(Convert.ToInt16(ddleditEmpID.SelectedValue.ToString()), txtedtEmployeeName.Text, txtedtEmpAddress.Text);
+                    entities.updateEmp(Convert.ToInt16(ddleditEmpID.SelectedValue), txtedtEmployeeName.Text, txtedtEmpAddress.Text);
                     loadGrid();
                     txtedtEmployeeName.Text = string.Empty;
                     txtedtEmpAddress.Text = string.Empty;
@@ -102,7 +102,7 @@ namespace CRUDentity
         {
             if (ddleditEmpID.SelectedItem.Text != "--Select--")
             {
-                int id = Convert.ToInt16(ddleditEmpID.SelectedValue.ToString());
+                int id = Convert.ToInt16(ddleditEmpID.SelectedValue);
                 var employee = entities.Employees.Where(e1 => e1.EmpID.Equals(id)).Select(m2 => new { Name = m2.Emp_Name, Address = m2.Emp_Address });
                 foreach (var emp in employee)
                 {
