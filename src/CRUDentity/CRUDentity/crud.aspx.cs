@@ -56,20 +56,20 @@ namespace CRUDentity
 
         public void loadGrid()
         {
-            List<Employee> Obj = entities.ExecuteStoreQuery<Employee>("SelectEmployee").ToList();
-            grdEmployess.DataSource = Obj;
+            List<Employee> employees = entities.ExecuteStoreQuery<Employee>("SelectEmployee").ToList();
+            grdEmployess.DataSource = employees;
             grdEmployess.DataBind();
         }
 
         public void bindDDL()
         {
-            var entity = entities.Employees.Select(e => new { EmpID = e.EmpID });
-            ddlEmpID.DataSource = entity.ToList();
+            var empIDs = entities.Employees.Select(e => new { EmpID = e.EmpID });
+            ddlEmpID.DataSource = empIDs.ToList();
             ddlEmpID.DataTextField = "EmpID";
             ddlEmpID.DataValueField = "EmpID";
             ddlEmpID.DataBind();
             ddlEmpID.Items.Insert(0, "--Select--");
-            ddleditEmpID.DataSource = entity.ToList();
+            ddleditEmpID.DataSource = empIDs.ToList();
             ddleditEmpID.DataTextField = "EmpID";
             ddleditEmpID.DataValueField = "EmpID";
             ddleditEmpID.DataBind();

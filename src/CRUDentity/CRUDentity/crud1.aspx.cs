@@ -59,13 +59,13 @@ namespace CRUDentity
 
         public void bindDDL()
         {
-            var entity = entities.Employees.Select(e => new { EmpID = e.EmpID });
-            ddlEmpID.DataSource = entity.ToList();
+            var empIDs = entities.Employees.Select(e => new { EmpID = e.EmpID });
+            ddlEmpID.DataSource = empIDs.ToList();
             ddlEmpID.DataTextField = "EmpID";
             ddlEmpID.DataValueField = "EmpID";
             ddlEmpID.DataBind();
             ddlEmpID.Items.Insert(0, "--Select--");
-            ddleditEmpID.DataSource = entity.ToList();
+            ddleditEmpID.DataSource = empIDs.ToList();
             ddleditEmpID.DataTextField = "EmpID";
             ddleditEmpID.DataValueField = "EmpID";
             ddleditEmpID.DataBind();
